@@ -90,6 +90,7 @@ namespace UnityEngine
 			destroy_pending.Clear();
 			scene = name;
 			builder();
+			f_start_pass();
 			return true;
 		}
 
@@ -102,13 +103,7 @@ namespace UnityEngine
 		{
 			in_frame++;
 			Time.deltaTime = Time.timeScale / 60f;
-			for (int i = 0; i < behaviours.Count; i++)
-			{
-				MonoBehaviour b = behaviours[i];
-				if (b.bo_started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
-				b.bo_started = true;
-				f_call(b, "Start");
-			}
+			f_start_pass();
 			int n = behaviours.Count;
 			for (int i = 0; i < n && i < behaviours.Count; i++)
 			{
@@ -140,6 +135,18 @@ namespace UnityEngine
 				string s = st_load_pending;
 				st_load_pending = null;
 				f_load(s);
+			}
+		}
+
+		// Start of every script that has not started, the loaded scene's at once.
+		static void f_start_pass()
+		{
+			for (int i = 0; i < behaviours.Count; i++)
+			{
+				MonoBehaviour b = behaviours[i];
+				if (b.bo_started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+				b.bo_started = true;
+				f_call(b, "Start");
 			}
 		}
 
