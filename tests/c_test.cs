@@ -21,4 +21,13 @@ public class c_test {
 	}
 
 	public string f_show(){ return f_run("show"); }
+
+	// From the main menu into game n (for games 3-5 with a player count): its start output.
+	public string f_game(int n, int in_players = 2, string st_lang = "bu_english"){
+		f_run("click " + st_lang, "click bu_game" + n);
+		if(n >= 3) f_run("click bu_" + in_players);
+		return f_run("click bu_game_start", "wait 70");
+	}
+
+	public bool f_exists(string st_name){ return !player.f_command("look " + st_name).StartsWith("no object"); }
 }

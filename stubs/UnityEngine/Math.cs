@@ -95,8 +95,7 @@ namespace UnityEngine
 		{
 			float d = (float)(rad * 180.0 / Math.PI) % 360f;
 			if (d < 0) d += 360f;
-			if (d >= 359.9995f) d = 0;
-			return d;
+			return d >= 359.9995f || d == 0 ? 0 : d;
 		}
 	}
 
