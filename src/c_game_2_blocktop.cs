@@ -69,6 +69,17 @@ public class c_game_2_blocktop : MonoBehaviour {
 				if(Input.GetTouch(0).phase==TouchPhase.Ended)f_pan_end(v);
 			}
 		}
+		// While held, power bounces between 0 and 1 as in c_game_1_block; the release sets the force.
+		if(bo_touch==true)
+		{
+			fl_power+=fl_power_add;
+			if(fl_power>=1||fl_power<=0)
+			{
+				fl_power_add=-fl_power_add;
+			}
+			Vector3 vp = g_power.transform.localScale;
+			g_power.transform.localScale=new Vector3(fl_power,vp.y,vp.z);
+		}
 		if(phase=="time")
 		{
 			fl_time-=0.005f;
@@ -177,8 +188,7 @@ public class c_game_2_blocktop : MonoBehaviour {
 	}
 	private void f_shoot()
 	{
-		// Power is never increased in this game, so fl_power stays 0 here and this shot adds no
-		// force or twist.
+		// Force and twist grow with the power held at release, as in c_game_1_block.
 		float fl = fl_power*160000*1f;
 		float fx = Random.Range(-360*fl_power, 360*fl_power) +g_touched.transform.eulerAngles.x;
 		float fy = Random.Range(-360*fl_power, 360*fl_power) +g_touched.transform.eulerAngles.y;
