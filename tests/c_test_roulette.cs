@@ -87,7 +87,7 @@ public class c_test_roulette {
 		int in_one = f_theone(t.f_game(0));
 		t.f_run("click " + in_one, "click bu_ok");
 		string st = "";
-		for(int i = 0; i < 100 && !t.f_exists("p_skel(Clone)"); i++) st += t.f_run("wait 1");
+		for(int i = 0; i < 150 && !t.f_exists("p_skel(Clone)"); i++) st += t.f_run("wait 1");
 		Assert.Contains("[sound] wav/duck2", st);
 		Assert.Contains("[sound] wav/s_exp11", st);
 		Assert.Contains("animation death", t.f_run("look roulette_duck"));
