@@ -253,9 +253,10 @@ public class c_game_4_thief : MonoBehaviour
         g_decks[in_player].Add(o);
         o.GetComponent<c_game_4_thief_card>().in_player = in_player;
 
-        // Pairs are checked again in the drawing player's hand. If one is found, the fading cards
-        // call f_next themselves. If none is found, f_match_deck already set the wait and queued
-        // f_next, and this block schedules it again with a longer wait of 100.
+        // Pairs are checked again in the drawing player's hand. The drawn card is the last of a
+        // pair, and its fade callback is cleared when its move ends (f_end_move), so when a pair
+        // is found this block queues the one f_next after 100 frames. If none is found,
+        // f_match_deck already queued f_next.
         if (f_match_deck(in_player, true))
         {
             in_wait = 100;
@@ -649,11 +650,12 @@ public class c_game_4_thief : MonoBehaviour
             
             // n_win counts winners skipped while looking for the next player. Reaching in_p - 1
             // means everyone else has won.
+            // f_player_next has already ended the game when the player itself has just won.
             if (n_win == in_p - 1)
             {
                 f_end();
             }
-            else
+            else if (phase != "end")
             {
                 phase = "player" + in_player;
                 f_table_light();
@@ -661,8 +663,8 @@ public class c_game_4_thief : MonoBehaviour
                 // turned face up.
                 f_flip_deck(false, -1);
                 f_flip_deck(true, in_player);
+                f_arrow(in_player, in_player_next);
             }
-            f_arrow(in_player, in_player_next);
         }
     }
 
