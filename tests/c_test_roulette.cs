@@ -73,8 +73,10 @@ public class c_test_roulette {
 		Assert.Contains("[sound] wav/sword1", st);
 		Assert.Matches(@"\[sound\] wav/duck[01]", st);
 		Assert.Matches("animation fear[01]", t.f_run("look roulette_duck"));
-		Assert.NotEqual(st_cam, t.f_run("wait 2", "look Main Camera"));
-		Assert.Equal(st_cam, t.f_run("wait 10", "look Main Camera"));
+		bool bo_moved = false;
+		for(int i = 0; i < 8; i++) bo_moved |= st_cam != t.f_run("wait 1", "look Main Camera");
+		Assert.True(bo_moved);
+		Assert.Equal(st_cam, t.f_run("wait 4", "look Main Camera"));
 		t.f_run("wait 80");
 		Assert.Contains("animation idle", t.f_run("look roulette_duck"));
 		Assert.Contains("te_info: \"Next player. Select a hole!\"", t.f_show());

@@ -126,7 +126,8 @@ namespace UnityEngine
 				if (c is Animation a) a.f_advance();
 				if (c is Rigidbody r) r.f_advance();
 			}
-			Advertisement.f_advance();
+			try { Advertisement.f_advance(); }
+			catch (Exception e) { f_log("[exception] " + e); }
 			foreach (GameObject g in destroy_pending.ToList()) f_destroy(g);
 			destroy_pending.Clear();
 			Input.f_clear();
