@@ -18,7 +18,7 @@ public static class c_scene_card {
 
 	// Table 0 sits on one side (turned half round for the first seat); table 1 fills a quarter
 	// and is mirrored into the others.
-	static GameObject f_table(string st_path, bool bo_quarter){
+	static GameObject f_table(bool bo_quarter){
 		GameObject g = c_build.f_obj("table");
 		c_build.f_renderer(g, 2);
 		if(bo_quarter) g.tag = "1";
@@ -43,7 +43,7 @@ public static class c_scene_card {
 	static void f_bell_prefabs(){
 		for(int i = 0; i < 2; i++){
 			bool bo_q = i == 1;
-			GameObject g = f_table("prefab/3/table" + i, bo_q);
+			GameObject g = f_table(bo_q);
 			f_child(g, "p_deck", bo_q ? 60 : -60, bo_q ? 50 : -120, 10);
 			f_child(g, "p_show", bo_q ? 110 : 0, bo_q ? 50 : -120, 0);
 			f_child(g, "bell", bo_q ? 150 : 60, bo_q ? 100 : -120, 10);
@@ -59,7 +59,7 @@ public static class c_scene_card {
 
 	static void f_thief_prefabs(){
 		for(int i = 0; i < 2; i++){
-			GameObject g = f_table("prefab/4/table" + i, i == 1);
+			GameObject g = f_table(i == 1);
 			for(int k = 0; k < 20; k++){
 				if(i == 0) f_child(g, "p" + k, -114 + 12 * k, -130, 0);
 				else f_child(g, "p" + k, 46 + 12 * (k % 10), 60 + 30 * (k / 10), 0);
@@ -72,7 +72,7 @@ public static class c_scene_card {
 
 	static void f_bingo_prefabs(){
 		for(int i = 0; i < 2; i++){
-			GameObject g = f_table("prefab/5/table" + i, i == 1);
+			GameObject g = f_table(i == 1);
 			for(int j = 0; j < 9; j++){
 				float x = i == 0 ? -30 + 30 * (j % 3) : 60 + 30 * (j % 3);
 				float z = i == 0 ? -80 - 30 * (j / 3) : 40 + 30 * (j / 3);
