@@ -29,5 +29,13 @@ public class c_test {
 		return f_run("click bu_game_start", "wait 70");
 	}
 
+	// A new install with a repeatable Random, from the main menu into game n.
+	public static c_test f_seeded(int n, int in_players, int in_seed, string st_lang = "bu_english"){
+		c_test t = new c_test();
+		t.f_run("seed " + in_seed);
+		t.f_game(n, in_players, st_lang);
+		return t;
+	}
+
 	public bool f_exists(string st_name){ return !player.f_command("look " + st_name).StartsWith("no object"); }
 }

@@ -36,9 +36,7 @@ public class c_test_bell {
 	}
 
 	static c_test f_start(int in_p, int in_seed){
-		c_test t = new c_test();
-		t.f_run("seed " + in_seed);
-		t.f_game(3, in_p);
+		c_test t = c_test.f_seeded(3, in_p, in_seed);
 		t.f_run("wait 100");
 		return t;
 	}

@@ -16,9 +16,7 @@ public class c_test_bingo {
 	static c_game_5_bingo_card f_cell(int p, int j){ return GameObject.Find(j + "_player" + p).GetComponent<c_game_5_bingo_card>(); }
 
 	static c_test f_start(int in_p, int in_seed){
-		c_test t = new c_test();
-		t.f_run("seed " + in_seed);
-		t.f_game(5, in_p);
+		c_test t = c_test.f_seeded(5, in_p, in_seed);
 		t.f_run("wait 100");
 		return t;
 	}

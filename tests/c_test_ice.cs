@@ -25,9 +25,7 @@ public class c_test_ice {
 
 	[Fact]
 	public void f_arctic_duck_turn_zoom_and_end(){
-		c_test t = new c_test();
-		t.f_run("seed 5");
-		t.f_game(2);
+		c_test t = c_test.f_seeded(2, 2, 5);
 		List<string> l_red = f_blocks(t, st_red);
 		Assert.InRange(l_red.Count, 1, 7);
 		string st_power = t.f_run("look im_power");
@@ -62,9 +60,7 @@ public class c_test_ice {
 
 	[Fact]
 	public void f_strong_strike_frees_the_block_weak_strike_sinks_it(){
-		c_test t = new c_test();
-		t.f_run("seed 2");
-		t.f_game(2);
+		c_test t = c_test.f_seeded(2, 2, 2);
 		List<string> l = f_blocks(t, st_white);
 		string st_weak = l[0], st_strong = l[l.Count - 1];
 		t.f_run("press " + st_weak, "wait 14", "release");
@@ -81,9 +77,7 @@ public class c_test_ice {
 
 	[Fact]
 	public void f_support_count_sets_the_drop_point(){
-		c_test t = new c_test();
-		t.f_run("seed 3");
-		t.f_game(2);
+		c_test t = c_test.f_seeded(2, 2, 3);
 		Assert.Equal(0.98f, f_each("ice_0_0").fl_drop_point);
 		Assert.Equal(0.98f, f_each("ice_2_4").fl_drop_point);
 		List<string> l = f_blocks(t, st_white);

@@ -4,13 +4,6 @@ using Xunit;
 
 public class c_test_thief {
 
-	static c_test f_start(int in_p, int in_seed, string st_lang = "bu_english"){
-		c_test t = new c_test();
-		t.f_run("seed " + in_seed);
-		t.f_game(4, in_p, st_lang);
-		return t;
-	}
-
 	static int f_lit(c_test t, int in_p){
 		return Enumerable.Range(0, in_p).FirstOrDefault(p => t.f_run("look " + p).Contains("material1 RGBA(1, 0.92, 0.016, 1)"), -1);
 	}
@@ -42,7 +35,7 @@ public class c_test_thief {
 
 	[Fact]
 	public void f_dice_picks_the_thief_and_fades(){
-		c_test t = f_start(2, 1, "bu_korean");
+		c_test t = c_test.f_seeded(4, 2, 1, "bu_korean");
 		Assert.Contains("mt_thief0: \"도둑\"", t.f_show());
 		Assert.True(t.f_exists("arrow_kor"));
 		Assert.False(t.f_exists("arrow_eng"));
@@ -53,7 +46,7 @@ public class c_test_thief {
 		t.f_run("wait 120");
 		Assert.False(t.f_exists("dice"));
 		Assert.False(t.f_exists("mt_thief0"));
-		t = f_start(2, 1);
+		t = c_test.f_seeded(4, 2, 1);
 		Assert.Contains("mt_thief0: \"THIEF\"", t.f_show());
 		Assert.False(t.f_exists("arrow_kor"));
 	}
@@ -63,7 +56,7 @@ public class c_test_thief {
 	[InlineData(3, "13,13,13")]
 	[InlineData(4, "9,10,10,10")]
 	public void f_deal_discard_and_first_turn(int in_p, string st_hands){
-		c_test t = f_start(in_p, 5);
+		c_test t = c_test.f_seeded(4, in_p, 5);
 		for(int i = 0; i < 400 && f_hands(in_p).Sum() == 0; i++) t.f_run("wait 1");
 		Assert.Equal(st_hands, string.Join(",", f_hands(in_p).OrderBy(n => n)));
 		Assert.True(t.f_exists("card_j_edge(Clone)"));
@@ -83,7 +76,7 @@ public class c_test_thief {
 
 	[Fact]
 	public void f_pair_and_no_pair_pass_the_turn_once(){
-		c_test t = f_start(2, 3);
+		c_test t = c_test.f_seeded(4, 2, 3);
 		t.f_run("wait 620");
 		bool bo_pair = false, bo_none = false;
 		for(int i = 0; i < 40 && !(bo_pair && bo_none); i++){
@@ -94,7 +87,7 @@ public class c_test_thief {
 
 	[Fact]
 	public void f_winners_are_skipped_and_the_last_one_loses(){
-		c_test t = f_start(3, 4);
+		c_test t = c_test.f_seeded(4, 3, 4);
 		t.f_run("wait 620");
 		string st = "";
 		for(int i = 0; i < 200 && !st.Contains("s_music_unmyung"); i++){
