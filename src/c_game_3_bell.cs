@@ -413,9 +413,9 @@ public class c_game_3_bell : MonoBehaviour {
 		for(int i=0;i<in_p;i++){ if( te_exs[i].text!="OUT" && in_player_bell!=i )  { ls.Add( GameObject.Find("p_deck_player"+i.ToString() ) ); } }
 		for(int i=0;i<ls.Count;i++){
 			if(i==ls.Count-1){function = true; }
-			// Stops early if the payer has a single card left, so it is never asked for more cards
-			// than it holds.
-			if(g_decks[in_player_bell].Count==1){function = true; }				
+			// Stops at the payer's last card (cards leave its deck only when they land), so it is
+			// never asked for more cards than it holds.
+			if(g_decks[in_player_bell].Count==i+1){function = true; }				
 			g_decks[in_player_bell][i].GetComponent<c_game_3_bell_card>().f_move(ls[i],true,function );
 			if(function){break;}
 		}

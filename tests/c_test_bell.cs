@@ -115,6 +115,20 @@ public class c_test_bell {
 	[Fact]
 	public void f_bell_no_match(){ f_ring_when(false, true, 3); }
 
+	// A wrong ring by a payer with fewer cards than there are others to pay: it pays what it
+	// holds, in player order, and is out.
+	[Fact]
+	public void f_short_payer_pays_what_it_holds_and_is_out(){
+		c_test t = f_start(4, 1);
+		for(int i = 0; i < 68; i++) t.f_run("click p_deck_player" + (i % 4));
+		Assert.Equal("2", f_deck(t, 0));
+		t.f_run("click bell_player0", "wait 300");
+		Assert.Contains("ex_4_0: \"OUT\"", t.f_show());
+		Assert.Equal("3", f_deck(t, 1));
+		Assert.Equal("3", f_deck(t, 2));
+		Assert.Equal("2", f_deck(t, 3));
+	}
+
 	[Fact]
 	public void f_empty_deck_is_out_and_the_last_one_wins(){
 		c_test t = f_start(2, 1);
