@@ -145,10 +145,25 @@ public class c_player {
 		if(g == null) return;
 		Scrollbar s = g.GetComponent<Scrollbar>();
 		if(s == null){ f_say(st_name + " is not a scrollbar"); return; }
+		// A finger's drag of the bar: a press where no object is, the value change, the release.
+		Input.mousePosition = f_empty_spot();
+		Input.mouse_down[0] = true;
+		f_frames(1);
 		s.value = fl_value;
 		try{ s.onValueChanged.Invoke(fl_value); }
 		catch(Exception e){ f_say("[exception] " + e); }
 		f_frames(1);
+		Input.mouse_up[0] = true;
+		f_frames(1);
+	}
+
+	// The first screen point, row by row from the bottom left, with no collider under it.
+	static Vector3 f_empty_spot(){
+		for(int y = 0; y < Screen.height; y += 40) for(int x = 0; x < Screen.width; x += 40){
+			Vector3 v = new Vector3(x, y, 0);
+			if(Camera.main == null || !Physics.Raycast(Camera.main.ScreenPointToRay(v), out RaycastHit h, Mathf.Infinity)) return v;
+		}
+		return Vector3.zero;
 	}
 
 	void f_fall(string st_name){

@@ -69,8 +69,9 @@ public class c_game_2_blocktop : MonoBehaviour {
 				if(Input.GetTouch(0).phase==TouchPhase.Ended)f_pan_end(v);
 			}
 		}
-		// While held, power bounces between 0 and 1 as in c_game_1_block; the release sets the force.
-		if(bo_touch==true)
+		// While a block is held, power bounces between 0 and 1 as in c_game_1_block; the release
+		// sets the force.
+		if(bo_touch==true&&g_touched!=null&&g_touched.name.Contains("b"))
 		{
 			fl_power+=fl_power_add;
 			if(fl_power>=1||fl_power<=0)

@@ -40,8 +40,11 @@ public class c_game_cam : MonoBehaviour {
 	public void f_shake(int n, int t){
 		in_shakepower = n;
 		in_camshake_n = t;
-		// Captured here so repeated shakes return to the current spot, not the one from Start.
-		v_campos = gameObject.transform.position;
+		// Captured only when no shake runs, so a shake that starts during another returns to the
+		// spot from before both, not to a shaken one.
+		if (!bo_camshake) {
+			v_campos = gameObject.transform.position;
+		}
 		bo_camshake = true;
 	}
 

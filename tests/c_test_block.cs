@@ -47,10 +47,11 @@ public class c_test_block {
 	public void f_block_tower_power_shot_and_end(){
 		c_test t = new c_test();
 		t.f_run("click bu_english", "load blocktop");
-		string st_pivot = t.f_run("look g_pivot");
-		t.f_run("press b9", "move 200 150", "release");
+		string st_pivot = t.f_run("look g_pivot"), st_power = t.f_run("look im_power");
+		t.f_run("press te_info", "move 200 150", "release");
 		float[] fl_e = f_vec(t.f_run("look g_pivot"), "euler");
 		Assert.True(fl_e[0] > 300 && fl_e[1] > 10 && fl_e[1] < 30);
+		Assert.Equal(st_power, t.f_run("look im_power"));
 		t.f_run("wait 200");
 		t.f_run("press b12", "wait 20");
 		Assert.Contains("RGBA(1, 1, 0.2, 1)", t.f_run("look b12"));

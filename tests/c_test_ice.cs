@@ -46,16 +46,20 @@ public class c_test_ice {
 		Assert.True(f_num(t.f_run("look g_pivot"), "euler", 0) < 50);
 		t.f_run("slide s_zoom 0.8");
 		Assert.Contains("fieldOfView 36", t.f_run("look Main Camera"));
-		string st_pivot = t.f_run("look g_pivot");
+		string st_pivot = t.f_run("look g_pivot"), st_cam = t.f_run("look Main Camera");
 		t.f_run("press " + st_b, "move 300 0");
-		Assert.Equal(st_pivot, t.f_run("look g_pivot"));
-		t.f_run("release", "wait 220");
+		Assert.NotEqual(st_pivot, t.f_run("look g_pivot"));
+		Assert.Contains(st_white, t.f_run("look " + st_b));
+		Assert.DoesNotContain("[sound] wav/glass", t.f_run("release"));
+		t.f_run("press " + st_b, "wait 10", "release", "wait 220");
 		Assert.Contains("te_info: \"Next player. Touch a Block and Add Power!\"", t.f_show());
-		t.f_run("fall g_duck", "wait 40");
+		// The end shake starts while the strike's shake still runs.
+		t.f_run("press " + f_blocks(t, st_white)[0], "wait 10", "release", "fall g_duck", "wait 40");
 		Assert.Contains("te_info: \"You defeat!\"", t.f_show());
 		Assert.DoesNotContain("bu_returnmenu", t.f_show());
 		t.f_run("wait 60");
 		Assert.Contains("bu_returnmenu", t.f_show());
+		Assert.Equal(st_cam, t.f_run("look Main Camera"));
 	}
 
 	[Fact]
