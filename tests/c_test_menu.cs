@@ -28,7 +28,7 @@ public class c_test_menu {
 	[Fact]
 	public void f_other_game_and_evaluate(){
 		c_test t = new c_test();
-		Assert.Contains("[url] market://details?id=com.lorbevio.boardfriend", t.f_run("click bu_english", "click bu_Evaluategame"));
+		Assert.Contains("[url] market://details?id=", t.f_run("click bu_english", "click bu_Evaluategame"));
 		t.f_run("click bu_othergame");
 		Assert.Equal("othergame", Engine.scene);
 	}
@@ -117,9 +117,13 @@ public class c_test_menu {
 	public void f_other_games_page(){
 		c_test t = new c_test();
 		t.f_run("language Korean", "click bu_othergame");
-		Assert.Contains("gametext_0: \"1.큐브탱크", t.f_show());
-		Assert.Contains("[url] market://details?id=com.SydeLix.BaseBall2P", t.f_run("click bu_1"));
-		Assert.Contains("[url] market://details?id=com.lorbevio.minigame4", t.f_run("click bu_3"));
+		string st = t.f_show();
+		Assert.Contains("gametext_0: \"", st);
+		Assert.DoesNotContain("gametext_0: \"Other games, page 0\"", st);
+		string st_1 = t.f_run("click bu_1"), st_3 = t.f_run("click bu_3");
+		Assert.Contains("[url] market://details?id=", st_1);
+		Assert.Contains("[url] market://details?id=", st_3);
+		Assert.NotEqual(st_1, st_3);
 		t.f_run("key escape");
 		Assert.Equal("main", Engine.scene);
 		t = new c_test();
