@@ -161,7 +161,7 @@ public class c_player {
 	static Vector3 f_empty_spot(){
 		for(int y = 0; y < Screen.height; y += 40) for(int x = 0; x < Screen.width; x += 40){
 			Vector3 v = new Vector3(x, y, 0);
-			if(Camera.main == null || !Physics.Raycast(Camera.main.ScreenPointToRay(v), out RaycastHit h, Mathf.Infinity)) return v;
+			if(Camera.main == null || !Physics.Raycast(Camera.main.ScreenPointToRay(v), out RaycastHit _, Mathf.Infinity)) return v;
 		}
 		return Vector3.zero;
 	}
