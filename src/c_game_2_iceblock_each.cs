@@ -196,7 +196,8 @@ public class c_game_2_iceblock_each : MonoBehaviour {
 
         f_check_around();
         float fl_temp = Random.Range(0, 100) / 100f;
-        if (fl_temp > fl_drop_point)  {
+        // A drop point of 0 (one or no supports) always frees the block, even on a roll of 0.
+        if (fl_temp > fl_drop_point || fl_drop_point == 0)  {
             f_remove();
         } else {
             // Blocks that hold still sink, by up to 0.6 as the roll nears the drop point.

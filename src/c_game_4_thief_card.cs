@@ -39,13 +39,13 @@ public class c_game_4_thief_card : MonoBehaviour {
 			Vector3 g_pos = gameObject.transform.position;
 			gameObject.transform.position = new Vector3(g_pos.x + fl_x_add, g_pos.y, g_pos.z + fl_z_add);
 			g_pos = gameObject.transform.position;
-			// Each axis is checked on its own, and the first axis to reach or pass its target ends
-			// the move and snaps the card into place.
+			// Each moving axis is checked on its own, and the first axis to reach or pass its target
+			// ends the move and snaps the card into place; an axis with a zero step is not checked.
 			if(fl_x_add > 0){
 				if(gameObject.transform.position.x >=v_target.x){
 					f_end_move();
 				}
-			}else{
+			}else if(fl_x_add < 0){
 				if(gameObject.transform.position.x <=v_target.x){
 					f_end_move();
 				}
@@ -54,7 +54,7 @@ public class c_game_4_thief_card : MonoBehaviour {
 				if(gameObject.transform.position.z >=v_target.z){
 					f_end_move();
 				}
-			}else{
+			}else if(fl_z_add < 0){
 				if(gameObject.transform.position.z <=v_target.z){
 					f_end_move();
 				}

@@ -125,13 +125,13 @@ public class c_game_5_bingo : MonoBehaviour {
 				if (phase == "showdeck") {
 					for (int i = 0; i < in_p; i++) {
 						// Each frame raises the alpha of cell in_showdeck_n on every player's
-						// grid, moving to the next cell at 0.5. After all nine, the labels are
-						// shown and the dice comes next.
+						// grid, moving to the next cell once the last grid's cell is at 0.5.
+						// After all nine, the labels are shown and the dice comes next.
 						if (in_showdeck_n < 9) {
 							Color _c = g_decks [i] [in_showdeck_n].GetComponent<MeshRenderer> ().materials [1].color;
 							g_decks [i] [in_showdeck_n].GetComponent<MeshRenderer> ().materials [1].color = new Color (_c.r, _c.g, _c.b, _c.a + 0.05f);
 							_c = g_decks [i] [in_showdeck_n].GetComponent<MeshRenderer> ().materials [1].color;
-							if (_c.a >= 0.5f) {
+							if (_c.a >= 0.5f && i == in_p - 1) {
 								in_showdeck_n++;
 								if (in_showdeck_n == 9) {
 									foreach (Text te in te_exs) {

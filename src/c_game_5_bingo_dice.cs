@@ -39,7 +39,7 @@ public class c_game_5_bingo_dice : MonoBehaviour {
 				// frames before the callback fires.
 				if (co.a <= 0) {
 					if (func != string.Empty) {
-						Camera.main.GetComponent<c_game_4_thief> ().f_func (func, vars);
+						Camera.main.GetComponent<c_game_5_bingo> ().f_func (func, vars);
 					}
 					Destroy (gameObject);
 				} else {
@@ -47,14 +47,15 @@ public class c_game_5_bingo_dice : MonoBehaviour {
 					GetComponent<MeshRenderer> ().materials [1].color = new Color (co.r, co.g, co.b, co.a - 0.01f);
 				}
 			}
-			// Each axis is checked on its own; whichever axis reaches the target first ends the
-			// move, so the card snaps to the target rather than overshooting.
+			// Each moving axis is checked on its own (one with a zero step is not); whichever axis
+			// reaches the target first ends the move, so the card snaps to the target rather than
+			// overshooting.
 			if (phase == "move") {
 				gameObject.transform.position = new Vector3 (gameObject.transform.position.x+fl_x_add,gameObject.transform.position.y ,gameObject.transform.position.z +fl_z_add);
 					if (fl_x_add > 0){ if (gameObject.transform.position.x >= v_target.x) {f_end_move ();}}
-					else{ if (gameObject.transform.position.x <= v_target.x) {f_end_move ();}}
+					else if (fl_x_add < 0){ if (gameObject.transform.position.x <= v_target.x) {f_end_move ();}}
 					if (fl_z_add > 0){ if (gameObject.transform.position.z >= v_target.z) {f_end_move ();}}
-					else{ if (gameObject.transform.position.z <= v_target.z) {f_end_move ();}}
+					else if (fl_z_add < 0){ if (gameObject.transform.position.z <= v_target.z) {f_end_move ();}}
 			}
 			if (phase == "show") {
 				Vector3 v = gameObject.transform.position;

@@ -105,4 +105,16 @@ public class c_test_thief {
 		var thief = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Single(c => c != null);
 		Assert.Contains(f_label(3, thief.in_player) + ": \"LOOSE\"", st_show);
 	}
+
+	// Seats 1 and 2 of four sit level on z, so the drawn card's z step is zero; it must still slide.
+	[Fact]
+	public void f_card_slides_to_a_seat_level_with_it(){
+		c_test t = c_test.f_seeded(4, 4, 3);
+		t.f_run("wait 620", "click p0_player1", "wait 200");
+		Assert.Equal(1, f_lit(t, 4));
+		t.f_run("click p0_player2", "wait 1");
+		var card = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Single(c => c != null && c.phase == "move");
+		Assert.Equal(-60, card.transform.position.z, 1);
+		Assert.InRange(card.transform.position.x, -1040, -960);
+	}
 }
