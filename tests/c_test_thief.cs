@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -17,8 +18,10 @@ public class c_test_thief {
 		return p;
 	}
 
+	static List<c_game_4_thief_card> f_cards(){ return Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Where(c => c != null).ToList(); }
+
 	static int[] f_hands(int in_p){
-		var cards = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Where(c => c != null).ToList();
+		var cards = f_cards();
 		return Enumerable.Range(0, in_p).Select(p => cards.Count(c => c.in_player == p)).ToArray();
 	}
 
@@ -62,7 +65,7 @@ public class c_test_thief {
 		Assert.True(t.f_exists("card_j_edge(Clone)"));
 		t.f_run("wait 130");
 		Assert.Equal(0, f_lit(t, in_p));
-		var cards = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Where(c => c != null).ToList();
+		var cards = f_cards();
 		Assert.True(cards.Count < 39);
 		for(int p = 0; p < in_p; p++){
 			var hand = cards.Where(c => c.in_player == p).ToList();
@@ -102,7 +105,7 @@ public class c_test_thief {
 		Assert.Equal(2, st_show.Split("\"WIN!\"").Length - 1);
 		Assert.Equal(1, st_show.Split("\"LOOSE\"").Length - 1);
 		Assert.Contains("position (0, 0, 0)", t.f_run("look arrow"));
-		var thief = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Single(c => c != null);
+		var thief = f_cards().Single();
 		Assert.Contains(f_label(3, thief.in_player) + ": \"LOOSE\"", st_show);
 	}
 
@@ -113,7 +116,7 @@ public class c_test_thief {
 		t.f_run("wait 620", "click p0_player1", "wait 200");
 		Assert.Equal(1, f_lit(t, 4));
 		t.f_run("click p0_player2", "wait 1");
-		var card = Object.FindObjectsOfType<GameObject>().Select(g => g.GetComponent<c_game_4_thief_card>()).Single(c => c != null && c.phase == "move");
+		var card = f_cards().Single(c => c.phase == "move");
 		Assert.Equal(-60, card.transform.position.z, 1);
 		Assert.InRange(card.transform.position.x, -1040, -960);
 	}
