@@ -29,7 +29,7 @@ public class c_game_0_roulette : MonoBehaviour {
 		g_roulette_duck=GameObject.Find("roulette_duck");
 		te_info=GameObject.Find("te_info").GetComponent<Text>();
 		g_ok=GameObject.Find("bu_ok");
-		g_ok.gameObject.SetActive(false);
+		g_ok.SetActive(false);
 		
 		// 24 holes, indexed by each hole collider's name parsed as a number, so hole objects must
 		// be named "0" to "23".
@@ -294,7 +294,7 @@ public class c_game_0_roulette : MonoBehaviour {
 				co=new Color(1f,1f,1f,1f);
 				break;
 			}
-			g_knife.transform.Find("knife001").transform.GetComponent<SkinnedMeshRenderer>().materials[0].color = co;
+			g_knife.transform.Find("knife001").GetComponent<SkinnedMeshRenderer>().materials[0].color = co;
 		}
 		// Parenting to the wheel keeps the knife in its hole while the wheel is turned.
 		g_knife.transform.parent=g_roulette.transform;

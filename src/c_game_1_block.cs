@@ -145,7 +145,7 @@ public class c_game_1_block : MonoBehaviour {
 	{
 		f_sound("glass"+Random.Range(0,4));
 		// Force grows linearly with held power: power 0.5 pushes with 80000 along world forward.
-		float fl = fl_power*160000*1f;
+		float fl = fl_power*160000;
 		// Random twist up to plus or minus 360 times power per axis, so a gentle push barely turns
 		// the block and a full one can spin it completely.
 		float fx = Random.Range(-360*fl_power, 360*fl_power) +g_touched.transform.eulerAngles.x;

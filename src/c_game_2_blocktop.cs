@@ -190,7 +190,7 @@ public class c_game_2_blocktop : MonoBehaviour {
 	private void f_shoot()
 	{
 		// Force and twist grow with the power held at release, as in c_game_1_block.
-		float fl = fl_power*160000*1f;
+		float fl = fl_power*160000;
 		float fx = Random.Range(-360*fl_power, 360*fl_power) +g_touched.transform.eulerAngles.x;
 		float fy = Random.Range(-360*fl_power, 360*fl_power) +g_touched.transform.eulerAngles.y;
 		float fz = Random.Range(-360*fl_power, 360*fl_power)+g_touched.transform.eulerAngles.z;

@@ -91,7 +91,7 @@ public class c_game_3_bell : MonoBehaviour {
 			// Only the last moved card is flagged, so the card's arrival callback resets the deal
 			// once for the whole batch.
 			bool last = false; if( in_card_count_n==in_card_count-1 ){ last=true; }
-			g_cards[in_card_count_n].GetComponent<c_game_3_bell_card>().f_move( GameObject.Find("p_deck_player"+in_player_bell).gameObject ,true,last);
+			g_cards[in_card_count_n].GetComponent<c_game_3_bell_card>().f_move( GameObject.Find("p_deck_player"+in_player_bell) ,true,last);
 			in_card_count_n++;
 			if(in_card_count_n==in_card_count){ phase = string.Empty;  }
 		}
@@ -178,7 +178,7 @@ public class c_game_3_bell : MonoBehaviour {
 
 		bool function = false;						// If bingo becomes.
 		f_particle( "p_bell" ,o.transform.position,1.0f);									// Particle of "bell".
-		Camera.main.gameObject.GetComponent<c_game_cam>().f_shake(6,20);					// Function a shake camera.
+		Camera.main.GetComponent<c_game_cam>().f_shake(6,20);					// Function a shake camera.
 
 		int  in_bell		= f_ip(o.name);													// Bell player.
 		
@@ -329,7 +329,7 @@ public class c_game_3_bell : MonoBehaviour {
 	
 	void f_rename_table(GameObject g,string ss){	// Rename about player's table and game object.
 		g.name=ss;
-		g.transform.GetComponent<MeshRenderer>().materials[1].color=Color.gray;
+		g.GetComponent<MeshRenderer>().materials[1].color=Color.gray;
 		for(int i=0;i<g.transform.childCount;i++){
 			// Children get a "_playerN" suffix, which is how click targets, deck anchors and
 			// labels are later found by name.

@@ -48,7 +48,7 @@ public class c_game_3_bell_card : MonoBehaviour {
 		fl_z_add		= 8f;
 		Vector3 v 		= base.gameObject.transform.position;					
 		// Speed scales with the x/y distance: a 200-unit gap gives 8*2 = 16 units per frame.
-		float fl_hy =  (float)Mathf.Sqrt( Mathf.Pow( v_t.x-v.x,2 ) + Mathf.Pow(v_t.y-v.y,2 ))/100;
+		float fl_hy =  Mathf.Sqrt( Mathf.Pow( v_t.x-v.x,2 ) + Mathf.Pow(v_t.y-v.y,2 ))/100;
 		fl_x_add *= fl_hy;fl_z_add *= fl_hy;
 		
 		float tan = 1;
@@ -69,7 +69,7 @@ public class c_game_3_bell_card : MonoBehaviour {
 		base.gameObject.transform.position = g_target.transform.position;
 		base.gameObject.transform.rotation = g_target.transform.rotation;
 		if(bo_func){ 
-			Camera.main.gameObject.GetComponent<c_game_3_bell>().f_add_deck( g_target ,base.gameObject, bo_deck ); 
+			Camera.main.GetComponent<c_game_3_bell>().f_add_deck( g_target ,base.gameObject, bo_deck ); 
 		}
 	}
 }

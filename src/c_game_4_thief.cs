@@ -408,7 +408,7 @@ public class c_game_4_thief : MonoBehaviour
     void f_rename_table(GameObject g, string ss)
     {
         g.name = ss;
-        g.transform.GetComponent<MeshRenderer>().materials[1].color = Color.gray;
+        g.GetComponent<MeshRenderer>().materials[1].color = Color.gray;
         for (int i = 0; i < g.transform.childCount; i++)
         {
             // The suffix makes slot names unique per seat, so GameObject.Find can pick out the
@@ -445,7 +445,7 @@ public class c_game_4_thief : MonoBehaviour
         // The deck holds every number 0..19 twice except the dice number, once: 39 cards. With 2
         // players 39/2=19.5 rounds to 20, so one random player gets 19; with 4 players 9.75 rounds
         // to 10, so one player gets 9; with 3 players 13 exactly, so nobody is shortened.
-        int n = (int)Mathf.Round((float)ns.Count / (float)in_p);
+        int n = (int)Mathf.Round((float)ns.Count / in_p);
         List<int> ns_p = new List<int>();
         for (i = 0; i < in_p; i++)
         {

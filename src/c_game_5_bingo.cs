@@ -70,7 +70,7 @@ public class c_game_5_bingo : MonoBehaviour {
 				Vector2 v;
 				if (Input.touchCount > 0) {
 					Touch t = Input.GetTouch (0);
-					v = (Vector3)t.position;
+					v = t.position;
 					if (Input.GetTouch (0).phase == TouchPhase.Began) {
 						f_pan_start (v);
 					}
@@ -268,7 +268,7 @@ public class c_game_5_bingo : MonoBehaviour {
 
 	void f_rename_table(GameObject g, string ss){
 		g.name = ss;
-		g.transform.GetComponent<MeshRenderer>().materials[1].color = Color.gray;
+		g.GetComponent<MeshRenderer>().materials[1].color = Color.gray;
 		for(int i=0; i<g.transform.childCount; i++){
 			// The suffix makes child names such as "4_player1" unique per table; f_ready_card
 			// finds cells by these names.
