@@ -189,8 +189,7 @@ public class c_game_0_roulette : MonoBehaviour {
 		bo_holes[in_selectedhole]=true;
 		// Each shot speeds the idle animation by 0.2, so the duck fidgets faster as the round goes
 		// on; speed 1.0 becomes 1.2, then 1.4.
-		float flspeed =g_roulette_duck.GetComponent<Animation>()["idle"].speed;
-		g_roulette_duck.GetComponent<Animation>()["idle"].speed=flspeed+0.2f;
+		g_roulette_duck.GetComponent<Animation>()["idle"].speed+=0.2f;
 		// Hitting the losing hole only kills immediately on a coin flip; otherwise the duck plays
 		// its fear animation and f_death runs when it ends, which still kills because the same
 		// hole is checked again.

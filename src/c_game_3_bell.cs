@@ -49,7 +49,7 @@ public class c_game_3_bell : MonoBehaviour {
 			if(Input.GetMouseButtonDown(0)){ f_pan_start(tap); }
         }	
 
-		if( Input.touchCount>0 ){ Touch myTouch = Input.GetTouch(0);Vector2 tap = myTouch.position;
+		if( Input.touchCount>0 ){ Vector2 tap = Input.GetTouch(0).position;
 			if(Input.GetTouch(0).phase == TouchPhase.Began){ f_pan_start(tap); }
         }
 
@@ -241,8 +241,7 @@ public class c_game_3_bell : MonoBehaviour {
 		if( in_dice_n>0 ){																	// Rolling dices a video.
 			in_dice_n--;
 			// Die face is 0-based (0..5) to match card numbers and the texture names dice0..dice5.
-			int in_random = Random.Range(0,6);												// Generate a random number(0 ~ 5),
-			in_dice = in_random;
+			in_dice = Random.Range(0,6);													// Generate a random number(0 ~ 5),
 			UnityEngine.Texture t = (UnityEngine.Texture)Resources.Load("texture/3/dice"+in_dice.ToString());
 			g_dice.GetComponent<MeshRenderer>().materials[0].mainTexture=t;					// Change a texture to the dice.
 		}

@@ -30,12 +30,8 @@ public class c_game_3_bell_card : MonoBehaviour {
 	public void f_value(){																// Calculate "class"and "numbre".
 		// Parses "card_S_N": character 5 is the suit, character 7 the number, e.g. "card_2_4"
 		// gives suit 2, number 4.
-		string 	ss_cl = base.gameObject.name.Substring(5,1);
-		int 	in_cl = System.Convert.ToInt16(ss_cl);
-		string  ss_nm = base.gameObject.name.Substring(7,1);
-		int  	in_nm = System.Convert.ToInt16(ss_nm);
-		in_class 	= in_cl;
-		in_number 	= in_nm;
+		in_class 	= System.Convert.ToInt16(base.gameObject.name.Substring(5,1));
+		in_number 	= System.Convert.ToInt16(base.gameObject.name.Substring(7,1));
 	}
 	
 	public void f_move ( GameObject t ,bool func, bool deck){							// Cache travel destination, calculation distance per frame.

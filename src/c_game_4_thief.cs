@@ -99,8 +99,7 @@ public class c_game_4_thief : MonoBehaviour
             //터치
             if (Input.touchCount > 0)
             {
-                Touch tc = Input.GetTouch(0);
-                Vector2 v2_touch = tc.position;
+                Vector2 v2_touch = Input.GetTouch(0).position;
 
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
@@ -275,8 +274,7 @@ public class c_game_4_thief : MonoBehaviour
             in_dice_n--;
             // Range(0, 20) on ints excludes 20, so the dice is 0..19, the same numbers as the
             // cards.
-            int i = UnityEngine.Random.Range(0, 20);
-            in_dice = i;
+            in_dice = UnityEngine.Random.Range(0, 20);
             Texture t = Resources.Load("texture/4/thief_" + in_dice) as Texture;
             GameObject.Find("dice").GetComponent<MeshRenderer>().materials[0].mainTexture = t;
         }

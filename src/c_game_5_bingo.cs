@@ -69,8 +69,7 @@ public class c_game_5_bingo : MonoBehaviour {
 				}
 				Vector2 v;
 				if (Input.touchCount > 0) {
-					Touch t = Input.GetTouch (0);
-					v = t.position;
+					v = Input.GetTouch (0).position;
 					if (Input.GetTouch (0).phase == TouchPhase.Began) {
 						f_pan_start (v);
 					}
@@ -84,8 +83,7 @@ public class c_game_5_bingo : MonoBehaviour {
 				// the queued phase starts and any queued method is dropped.
 				if (bo_setting) {
 					foreach (Text te in te_exs) {
-						Color c = te.color;
-						if (c.a > 0) {
+						if (te.color.a > 0) {
 							Color co = te.color;
 							float a = co.a - 0.015f;
 							if (a > 1) {
@@ -102,8 +100,7 @@ public class c_game_5_bingo : MonoBehaviour {
 						}
 					}
 					foreach (Image im in im_oxs) {
-						Color c = im.color;
-						if (c.a > 0) {
+						if (im.color.a > 0) {
 							Color co = im.color;
 							float a = co.a - 0.015f;
 							if (a > 1) {
@@ -408,8 +405,7 @@ public class c_game_5_bingo : MonoBehaviour {
 		f_sound("s_wow_02");
 	}
 	void f_press(GameObject o){
-		GameObject g_d = g_dice;
-		c_game_5_bingo_dice cd = g_d.GetComponent<c_game_5_bingo_dice>();
+		c_game_5_bingo_dice cd = g_dice.GetComponent<c_game_5_bingo_dice>();
 		c_game_5_bingo_card cb = o.GetComponent<c_game_5_bingo_card>();
 		// The tapped card's owner is used, so a tap on any grid is judged for that grid's player.
 		int in_p = cb.in_player;

@@ -50,8 +50,7 @@ public class c_game_cam : MonoBehaviour {
 
 	public void f_change_zoom(){
 		// Slider 0.5 keeps the starting field of view; 0 and 1 shift it by +40 and -40 degrees.
-		float fmm = fl_camfov - 80f * (s_zoom.value-0.5f);
-		gameObject.GetComponent<Camera> ().fieldOfView = fmm;
+		gameObject.GetComponent<Camera> ().fieldOfView = fl_camfov - 80f * (s_zoom.value-0.5f);
 		b_zoom = true;
 	}
 }
