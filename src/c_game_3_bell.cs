@@ -176,7 +176,7 @@ public class c_game_3_bell : MonoBehaviour {
 		f_sound("bell");
 		phase = "bell";																		
 
-		bool function = false;						// If bingo becomes.
+		bool bo_bingo = false;						// If bingo becomes.
 		f_particle( "p_bell" ,o.transform.position,1.0f);									// Particle of "bell".
 		Camera.main.GetComponent<c_game_cam>().f_shake(6,20);					// Function a shake camera.
 
@@ -199,7 +199,7 @@ public class c_game_3_bell : MonoBehaviour {
 				in_number[i]	= g[i].GetComponent<c_game_3_bell_card>().in_number;
 			}
 		}
-		List< int > sum_ 		= new List<int>();
+		List< int > in_sums 		= new List<int>();
 		bool duplicate			= false;
 		// Once any two top cards share a suit, duplicate stays true for all later i, so later sums
 		// use s even without a match. Number values are 0-based, hence the +1 on each added card.
@@ -215,13 +215,13 @@ public class c_game_3_bell : MonoBehaviour {
 					}
 				}
 			}
-			if(duplicate){ sum_.Add(s ); }
-			else		 { sum_.Add( in_number[i]); }
+			if(duplicate){ in_sums.Add(s ); }
+			else		 { in_sums.Add( in_number[i]); }
 		}
 		// Any one player's value equal to the rolled die (0..5) counts as a match.
-		foreach(int i in sum_){ if( i==in_dice){ function = true;} }
+		foreach(int i in in_sums){ if( i==in_dice){ bo_bingo = true;} }
 		
-		if(function){ 																		// Bingo.
+		if(bo_bingo){ 																		// Bingo.
 			f_sound("correct");																// Ox circle.
 			f_im_ox("o","deckgain");														// Function a player to win deck of cards.
 		}
@@ -407,16 +407,16 @@ public class c_game_3_bell : MonoBehaviour {
 	}
 	
 	void f_loose_deck(){																		// When is bollet begining.
-		bool function = false;List <GameObject> ls = new  List<GameObject>();
+		bool bo_last = false;List <GameObject> ls = new  List<GameObject>();
 		// The bell presser pays one card to each other active player, in player order.
 		for(int i=0;i<in_p;i++){ if( te_exs[i].text!="OUT" && in_player_bell!=i )  { ls.Add( GameObject.Find("p_deck_player"+i.ToString() ) ); } }
 		for(int i=0;i<ls.Count;i++){
-			if(i==ls.Count-1){function = true; }
+			if(i==ls.Count-1){bo_last = true; }
 			// Stops at the payer's last card (cards leave its deck only when they land), so it is
 			// never asked for more cards than it holds.
-			if(g_decks[in_player_bell].Count==i+1){function = true; }				
-			g_decks[in_player_bell][i].GetComponent<c_game_3_bell_card>().f_move(ls[i],true,function );
-			if(function){break;}
+			if(g_decks[in_player_bell].Count==i+1){bo_last = true; }				
+			g_decks[in_player_bell][i].GetComponent<c_game_3_bell_card>().f_move(ls[i],true,bo_last );
+			if(bo_last){break;}
 		}
 	}
 	

@@ -171,8 +171,8 @@ public class c_game_5_bingo : MonoBehaviour {
 	}
 
 	void f_make_stage(){
-		GameObject g_s0 = (GameObject) Resources.Load("prefab/5/table0");
-		GameObject g_s1 = (GameObject) Resources.Load("prefab/5/table1");
+		GameObject g_table0 = (GameObject) Resources.Load("prefab/5/table0");
+		GameObject g_table1 = (GameObject) Resources.Load("prefab/5/table1");
 
 		// Unused label and mark objects are removed, and the mirrored table copies face each seat;
 		// index order here sets which label and mark belong to each player.
@@ -190,12 +190,12 @@ public class c_game_5_bingo : MonoBehaviour {
 			im_oxs[0] = GameObject.Find("ox_2_0").GetComponent<Image>();
 			im_oxs[1] = GameObject.Find("ox_2_1").GetComponent<Image>();			
 
-			GameObject g0 = (GameObject) Instantiate(g_s0, new Vector3(-1000, 0, 0), g_s0.transform.rotation);
+			GameObject g0 = (GameObject) Instantiate(g_table0, new Vector3(-1000, 0, 0), g_table0.transform.rotation);
 			f_rename_table(g0, "0");
 
 			// The second table of two uses an identity rotation instead of the prefab's, so it
 			// faces the other player.
-			GameObject g1 = (GameObject) Instantiate(g_s0, new Vector3(-1000, 0, 0), new Quaternion(0, 0, 0, 1));
+			GameObject g1 = (GameObject) Instantiate(g_table0, new Vector3(-1000, 0, 0), new Quaternion(0, 0, 0, 1));
 			f_rename_table(g1, "1");
 			break;
 			case 3 :
@@ -216,15 +216,15 @@ public class c_game_5_bingo : MonoBehaviour {
 				im_oxs[1] = GameObject.Find("ox_4_2").GetComponent<Image>();
 				im_oxs[2] = GameObject.Find("ox_4_3").GetComponent<Image>();
 
-			g0 = (GameObject) Instantiate(g_s0, new Vector3(-1000, 0, 0), g_s0.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table0, new Vector3(-1000, 0, 0), g_table0.transform.rotation);
 			f_rename_table(g0, "0");
 
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			Vector3 vv = g0.transform.localScale;
 			g0.transform.localScale = new Vector3(-vv.x, vv.y, -vv.z);
 			f_rename_table(g0, "1");
 
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			vv = g0.transform.localScale;
 			g0.transform.localScale = new Vector3(-vv.x, vv.y, vv.z);
 			f_rename_table(g0, "2");
@@ -245,17 +245,17 @@ public class c_game_5_bingo : MonoBehaviour {
 			im_oxs[2] = GameObject.Find("ox_4_2").GetComponent<Image>();
 			im_oxs[3] = GameObject.Find("ox_4_3").GetComponent<Image>();
 
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			f_rename_table(g0, "0");
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			vv = g0.transform.localScale;
 			g0.transform.localScale = new Vector3(vv.x, vv.y, -vv.z);
 			f_rename_table(g0, "1");
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			vv = g0.transform.localScale;
 			g0.transform.localScale = new Vector3(-vv.x, vv.y, -vv.z);
 			f_rename_table(g0, "2");
-			g0 = (GameObject) Instantiate(g_s1, new Vector3(-1000, 0, 0), g_s1.transform.rotation);
+			g0 = (GameObject) Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation);
 			vv = g0.transform.localScale;
 			g0.transform.localScale = new Vector3(-vv.x, vv.y, vv.z);
 			f_rename_table(g0, "3");
@@ -335,13 +335,13 @@ public class c_game_5_bingo : MonoBehaviour {
 		int p = o.GetComponent<c_game_5_bingo_card>().in_player;
 		// Three or more finished lines win at once; otherwise the next round starts with a new
 		// draw.
-		if(f_bongocheck0(p)>=3){
+		if(f_bingo_count(p)>=3){
 			f_end(p);
 		}else{
 			phase = "showdice";
 		}
 	}
-	int f_bongocheck0(int p){
+	int f_bingo_count(int p){
 		// Edges are first reset to the fill state, then each finished line turns its three edges
 		// green and animated.
 		foreach(GameObject g in g_decks[p]){
@@ -361,13 +361,13 @@ public class c_game_5_bingo : MonoBehaviour {
 	}
 	bool f_bingocheck(int p, int a0, int a1, int a2){
 		bool bo = false;
-		bool b0 = (f_bc(p, a0)).bo_fill;
-		bool b1 = (f_bc(p, a1)).bo_fill;
-		bool b2 = (f_bc(p, a2)).bo_fill;
+		bool b0 = (f_card(p, a0)).bo_fill;
+		bool b1 = (f_card(p, a1)).bo_fill;
+		bool b2 = (f_card(p, a2)).bo_fill;
 		if(b0 && b1 && b2){
-			c_game_5_bingo_card c0 = f_bc(p, a0);
-			c_game_5_bingo_card c1 = f_bc(p, a1);
-			c_game_5_bingo_card c2 = f_bc(p, a2);
+			c_game_5_bingo_card c0 = f_card(p, a0);
+			c_game_5_bingo_card c1 = f_card(p, a1);
+			c_game_5_bingo_card c2 = f_card(p, a2);
 			f_show_edge(c0.g_edge, true, true);
 			f_show_edge(c1.g_edge, true, true);
 			f_show_edge(c2.g_edge, true, true);
@@ -392,7 +392,7 @@ public class c_game_5_bingo : MonoBehaviour {
 			g_decks[p][in_g].GetComponent<MeshRenderer>().materials[1].color = new Color(1, 1, 1, 0.5f);
 			g_decks[p][in_g].GetComponent<c_game_5_bingo_card>().bo_fill = false;
 			f_show_edge(g_decks[p][in_g].GetComponent<c_game_5_bingo_card>().g_edge, false, false);
-			f_bongocheck0(p);
+			f_bingo_count(p);
 			f_particle("p_rect", g_decks[p][in_g].transform.position, 1);
 		}
 
@@ -408,22 +408,22 @@ public class c_game_5_bingo : MonoBehaviour {
 		c_game_5_bingo_dice cd = g_dice.GetComponent<c_game_5_bingo_dice>();
 		c_game_5_bingo_card cb = o.GetComponent<c_game_5_bingo_card>();
 		// The tapped card's owner is used, so a tap on any grid is judged for that grid's player.
-		int in_p = cb.in_player;
-		int in_o = cb.in_number;
-		int in_d = cd.in_number;
+		int in_player = cb.in_player;
+		int in_card = cb.in_number;
+		int in_dice = cd.in_number;
 		// A match that is already filled counts as a miss and clears a cell.
-		if(in_o == in_d && !cb.bo_fill){
+		if(in_card == in_dice && !cb.bo_fill){
 			phase = "fill";
 			// f_fill runs by name through f_func once the dice card lands on the cell.
 			cd.f_move(o, "f_fill", new object[]{o});
 			f_sound("match");
 		}else{
-			im_oxs[in_p].color = new Color(1, 1, 1, 1);
-			f_unfilled(in_p);
+			im_oxs[in_player].color = new Color(1, 1, 1, 1);
+			f_unfilled(in_player);
 			f_sound("error");
 		}
 	}
-	c_game_5_bingo_card f_bc(int p, int n){
+	c_game_5_bingo_card f_card(int p, int n){
 		return g_decks[p][n].GetComponent<c_game_5_bingo_card>();
 	}
 	void f_wait(int waittime, string func, object[] vs){

@@ -104,23 +104,23 @@ public class c_game_5_bingo_dice : MonoBehaviour {
 		Vector3 vv = gameObject.transform.position;
 		// Speed scales with the x/y distance over 100, e.g. a 300-unit gap gives 24 units per
 		// frame on x.
-		float mmm = Mathf.Sqrt (Mathf.Pow (v.x - vv.x, 2f) + Mathf.Pow (v.y - vv.y, 2f)) / 100f;
-		if (mmm > 0) {
-			fl_x_add *=  mmm;
-			fl_z_add *= mmm;
+		float fl_dist = Mathf.Sqrt (Mathf.Pow (v.x - vv.x, 2f) + Mathf.Pow (v.y - vv.y, 2f)) / 100f;
+		if (fl_dist > 0) {
+			fl_x_add *=  fl_dist;
+			fl_z_add *= fl_dist;
 		}
-		float fmm = 2.0f;
+		float fl_tangent = 2.0f;
 		// The z step is the x step times the slope dz/dx, so the path is a straight line in x/z;
 		// with no x change, x stays put and z keeps the default factor 2.
 		if (v.x - vv.x != 0) {
-			fmm = (v.z - vv.z)/(v.x - vv.x);
+			fl_tangent = (v.z - vv.z)/(v.x - vv.x);
 		} else {
 			fl_x_add = 0;
 		}
 		if (v.x < vv.x) {
 			fl_x_add *= -1;
 		}
-		fl_z_add *= fmm;
+		fl_z_add *= fl_tangent;
 		// The sign of the slope can disagree with the z direction once x is negated, so z is
 		// forced to point toward the target.
 		if (v.z < vv.z && fl_z_add > 0) {
