@@ -134,11 +134,11 @@ public class c_game_2_iceblock : MonoBehaviour {
             Vector3 v3 = g_pivot.transform.localEulerAngles;
             // Drag distance is scaled by screen width, so a drag across the full width turns the
             // view by 100 degrees.
-            float temp_x = (v.x - v2_pan_ori.x) / in_wid * 100;
-            float temp_y = (v.y - v2_pan_ori.y) / in_wid * 100;
+            float fl_x = (v.x - v2_pan_ori.x) / in_wid * 100;
+            float fl_y = (v.y - v2_pan_ori.y) / in_wid * 100;
             // Any real drag while a block is selected cancels the selection, so rotating the view
             // cannot be used to strike a block.
-            if (Mathf.Abs(temp_x) > 1 || Mathf.Abs(temp_y) > 1 && phase != "time")  {
+            if (Mathf.Abs(fl_x) > 1 || Mathf.Abs(fl_y) > 1 && phase != "time")  {
                 if (phase == "selected")  {
                     f_reset_value();
                 }
@@ -146,10 +146,10 @@ public class c_game_2_iceblock : MonoBehaviour {
             float x = v3.x;
             // Pitch is applied only while it stays strictly between 0 and 50 degrees; otherwise
             // the old pitch is kept and only yaw changes.
-            if(v3.x - temp_y > 0 && v3.x - temp_y < 50)  {
-                x = v3.x - temp_y;
+            if(v3.x - fl_y > 0 && v3.x - fl_y < 50)  {
+                x = v3.x - fl_y;
             }
-            g_pivot.transform.localEulerAngles = new Vector3(x, v3.y + temp_x, v3.z);
+            g_pivot.transform.localEulerAngles = new Vector3(x, v3.y + fl_x, v3.z);
             v2_pan_ori = v;
         }
 	}
@@ -185,9 +185,9 @@ public class c_game_2_iceblock : MonoBehaviour {
         gameObject.GetComponent<c_game_cam>().f_shake(10, 50);
         f_particle("p_skel", g_pivot.transform.position, 2);
         f_set_info();
-        StartCoroutine("f_end1");
+        StartCoroutine("f_show_returnmenu");
     }
-    IEnumerator f_end1()  {
+    IEnumerator f_show_returnmenu()  {
         yield return new WaitForSeconds(1f);
         GameObject.Find("g_returnmenu").GetComponent<c_ui_returnmenu>().f_show_returnbutton();
     }
@@ -199,8 +199,8 @@ public class c_game_2_iceblock : MonoBehaviour {
         g_time.transform.localScale = new Vector3(1, 1, 1);
 
         for(int i = 0 ; i < GameObject.Find("ice").transform.childCount ; i++){
-            Transform tr1 = GameObject.Find("ice").transform.GetChild(i);
-            if(tr1.GetComponent<c_game_2_iceblock_each>().b_touchable)  {
+            Transform tr_ice = GameObject.Find("ice").transform.GetChild(i);
+            if(tr_ice.GetComponent<c_game_2_iceblock_each>().b_touchable)  {
                 GameObject.Find("ice").transform.GetChild(i).GetComponent<MeshRenderer>().materials[0].color = new Color(1, 1, 1, 1);
             }else{
                 GameObject.Find("ice").transform.GetChild(i).GetComponent<MeshRenderer>().materials[0].color = new Color(1,0.2f,0.2f,1);
@@ -291,8 +291,8 @@ public class c_game_2_iceblock : MonoBehaviour {
 		te_info.color = new Color(1, 1, 1, 1);
     }
     void f_particle(string nm, Vector3 pos, float scl){
-        GameObject g1 = Resources.Load("particle/" + nm) as GameObject;
-        GameObject particle = (GameObject)Instantiate(g1, pos, g1.transform.rotation);
+        GameObject g_prefab = Resources.Load("particle/" + nm) as GameObject;
+        GameObject particle = (GameObject)Instantiate(g_prefab, pos, g_prefab.transform.rotation);
         particle.transform.localScale = particle.transform.localScale * scl;
     }
     void f_sound(string nm) {

@@ -195,13 +195,13 @@ public class c_game_2_iceblock_each : MonoBehaviour {
     public void f_drop_cal(float temp){
 
         f_check_around();
-        float fl_temp = Random.Range(0, 100) / 100f;
+        float fl_roll = Random.Range(0, 100) / 100f;
         // A drop point of 0 (one or no supports) always frees the block, even on a roll of 0.
-        if (fl_temp > fl_drop_point || fl_drop_point == 0)  {
+        if (fl_roll > fl_drop_point || fl_drop_point == 0)  {
             f_remove();
         } else {
             // Blocks that hold still sink, by up to 0.6 as the roll nears the drop point.
-            float fl_point = 0.6f * (fl_temp / fl_drop_point);
+            float fl_point = 0.6f * (fl_roll / fl_drop_point);
             f_pos(fl_point);
         }
         f_check_around();

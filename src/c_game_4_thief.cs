@@ -311,8 +311,8 @@ public class c_game_4_thief : MonoBehaviour
     void f_make_stage()
     {
 
-        GameObject _go1 = Resources.Load("prefab/4/table0") as GameObject;
-        GameObject _go2 = Resources.Load("prefab/4/table1") as GameObject;
+        GameObject g_table0 = Resources.Load("prefab/4/table0") as GameObject;
+        GameObject g_table1 = Resources.Load("prefab/4/table1") as GameObject;
         switch (in_p)
         {
             case 2:
@@ -326,8 +326,8 @@ public class c_game_4_thief : MonoBehaviour
                 te_exs[1] = GameObject.Find("ex_2_1").GetComponent<Text>();
                 
                 // Every table is built at x=-1000; each scale flip mirrors it to a different seat.
-                f_rename_table(Instantiate(_go1, new Vector3(-1000, 0, 0), _go1.transform.rotation) as GameObject, "0");
-                f_rename_table(Instantiate(_go1, new Vector3(-1000, 0, 0), Quaternion.Euler(0, 0, 0)) as GameObject, "1");
+                f_rename_table(Instantiate(g_table0, new Vector3(-1000, 0, 0), g_table0.transform.rotation) as GameObject, "0");
+                f_rename_table(Instantiate(g_table0, new Vector3(-1000, 0, 0), Quaternion.Euler(0, 0, 0)) as GameObject, "1");
 
                 break;
 
@@ -347,15 +347,15 @@ public class c_game_4_thief : MonoBehaviour
                 te_exs[1] = GameObject.Find("ex_4_2").GetComponent<Text>();
                 te_exs[2] = GameObject.Find("ex_4_3").GetComponent<Text>();
 
-                f_rename_table(Instantiate(_go1, new Vector3(-1000, 0, 0), _go1.transform.rotation) as GameObject, "0");
-                GameObject _go_3p = Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject;
-                Vector3 v = _go_3p.transform.localScale;
-                _go_3p.transform.localScale = new Vector3(-v.x, v.y, -v.z);
-                f_rename_table(_go_3p, "1");
-                _go_3p = Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject;
-                v = _go_3p.transform.localScale;
-                _go_3p.transform.localScale = new Vector3(-v.x, v.y, v.z);
-                f_rename_table(_go_3p, "2");
+                f_rename_table(Instantiate(g_table0, new Vector3(-1000, 0, 0), g_table0.transform.rotation) as GameObject, "0");
+                GameObject g_table_3p = Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject;
+                Vector3 v = g_table_3p.transform.localScale;
+                g_table_3p.transform.localScale = new Vector3(-v.x, v.y, -v.z);
+                f_rename_table(g_table_3p, "1");
+                g_table_3p = Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject;
+                v = g_table_3p.transform.localScale;
+                g_table_3p.transform.localScale = new Vector3(-v.x, v.y, v.z);
+                f_rename_table(g_table_3p, "2");
                 break;
 
             case 4:
@@ -369,19 +369,19 @@ public class c_game_4_thief : MonoBehaviour
                 te_exs[2] = GameObject.Find("ex_4_2").GetComponent<Text>();
                 te_exs[3] = GameObject.Find("ex_4_3").GetComponent<Text>();
 
-                f_rename_table(Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject, "0");
-                GameObject _go_4p = Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject;
-                Vector3 v_4 = _go_4p.transform.localScale;
-                _go_4p.transform.localScale = new Vector3(v_4.x, v_4.y, -v_4.z);
-                f_rename_table(_go_4p, "1");
-                _go_4p = Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject;
-                v_4 = _go_4p.transform.localScale;
-                _go_4p.transform.localScale = new Vector3(-v_4.x, v_4.y, -v_4.z);
-                f_rename_table(_go_4p, "2");
-                _go_4p = Instantiate(_go2, new Vector3(-1000, 0, 0), _go2.transform.rotation) as GameObject;
-                v_4 = _go_4p.transform.localScale;
-                _go_4p.transform.localScale = new Vector3(-v_4.x, v_4.y, v_4.z);
-                f_rename_table(_go_4p, "3");
+                f_rename_table(Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject, "0");
+                GameObject g_table_4p = Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject;
+                Vector3 v_4 = g_table_4p.transform.localScale;
+                g_table_4p.transform.localScale = new Vector3(v_4.x, v_4.y, -v_4.z);
+                f_rename_table(g_table_4p, "1");
+                g_table_4p = Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject;
+                v_4 = g_table_4p.transform.localScale;
+                g_table_4p.transform.localScale = new Vector3(-v_4.x, v_4.y, -v_4.z);
+                f_rename_table(g_table_4p, "2");
+                g_table_4p = Instantiate(g_table1, new Vector3(-1000, 0, 0), g_table1.transform.rotation) as GameObject;
+                v_4 = g_table_4p.transform.localScale;
+                g_table_4p.transform.localScale = new Vector3(-v_4.x, v_4.y, v_4.z);
+                f_rename_table(g_table_4p, "3");
                 break;
         }
 
@@ -434,11 +434,11 @@ public class c_game_4_thief : MonoBehaviour
         }
 
         ns = f_randomsort(ns);
-        int n_j_0 = UnityEngine.Random.Range(0, in_p);
+        int n_short = UnityEngine.Random.Range(0, in_p);
         // Three players split 39 evenly, so no seat is picked to take one card fewer.
         if (in_p == 3)
         {
-            n_j_0 = -1;
+            n_short = -1;
         }
         // The deck holds every number 0..19 twice except the dice number, once: 39 cards. With 2
         // players 39/2=19.5 rounds to 20, so one random player gets 19; with 4 players 9.75 rounds
@@ -450,9 +450,9 @@ public class c_game_4_thief : MonoBehaviour
             ns_p.Add(n);
         }
 
-        if (n_j_0 > -1)
+        if (n_short > -1)
         {
-            ns_p[n_j_0] = n - 1;
+            ns_p[n_short] = n - 1;
         }
 
         GameObject g_c = Resources.Load("prefab/4/card") as GameObject;

@@ -76,16 +76,16 @@ public class c_ui_heart : MonoBehaviour {
 	}
 
 	void f_text_heart(){
-		int mm = PlayerPrefs.GetInt ("heart");
-		if (mm < 1) {
+		int in_heart = PlayerPrefs.GetInt ("heart");
+		if (in_heart < 1) {
 			// The first empty count gives 5 free hearts, once per install.
 			if (PlayerPrefs.GetInt ("first") == 0) {
-				mm = 5;
+				in_heart = 5;
 				PlayerPrefs.SetInt ("heart",5);
 				PlayerPrefs.SetInt ("first", 1);
 			}
 		}
-		te_heart.text = mm.ToString ();
+		te_heart.text = in_heart.ToString ();
 	}
 	void f_sound(string nm){
 		AudioSource a = GameObject.Find ("as0").GetComponent<AudioSource> ();
