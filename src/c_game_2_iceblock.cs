@@ -224,7 +224,7 @@ public class c_game_2_iceblock : MonoBehaviour {
         // About a third of the blocks are marked untouchable each turn; picks are random with
         // repeats, so the count can be smaller than a third.
         int in_count = in_total / 3;
-        for (int i = 0; i < GameObject.Find("ice").transform.childCount; i++) {
+        for (int i = 0; i < in_total; i++) {
             GameObject.Find("ice").transform.GetChild(i).GetComponent<c_game_2_iceblock_each>().b_touchable = true;
         }
         for(int i = 0 ; i < in_count ; i++){
