@@ -43,6 +43,12 @@ namespace UnityEngine
 			if (c is MonoBehaviour m) behaviours.Add(m);
 		}
 
+		static void f_unregister(Component c)
+		{
+			components.Remove(c);
+			if (c is MonoBehaviour m) behaviours.Remove(m);
+		}
+
 		public static void f_add_scene(string name, Action builder) { scenes[name] = builder; }
 
 		// Registers an asset; a GameObject becomes a prefab: out of the scene, never updated.
@@ -57,7 +63,7 @@ namespace UnityEngine
 		{
 			g.bo_asset = true;
 			objects.Remove(g);
-			foreach (Component c in g.components) { components.Remove(c); if (c is MonoBehaviour m) behaviours.Remove(m); }
+			foreach (Component c in g.components) f_unregister(c);
 			foreach (Transform ch in g.transform.children) f_make_asset(ch.gameObject);
 		}
 
@@ -168,8 +174,7 @@ namespace UnityEngine
 			foreach (Component c in g.components)
 			{
 				c.bo_destroyed = true;
-				components.Remove(c);
-				if (c is MonoBehaviour m) behaviours.Remove(m);
+				f_unregister(c);
 			}
 			Transform p = g.transform.parent;
 			if (p != null) p.children.Remove(g.transform);
