@@ -116,20 +116,23 @@ public class c_player {
 			f_frames(1);
 			return;
 		}
-		if(!f_screen(g, out Vector3 v)) return;
-		Input.mousePosition = new Vector3(v.x, v.y, 0);
-		Input.mouse_down[0] = true;
-		f_frames(1);
+		if(!f_press_on(g)) return;
 		Input.mouse_up[0] = true;
 		f_frames(1);
 	}
 
 	void f_press(string st_name){
 		GameObject g = f_find(st_name);
-		if(g == null || !f_screen(g, out Vector3 v)) return;
+		if(g != null) f_press_on(g);
+	}
+
+	// A finger down on the object's screen point; false when no camera sees it.
+	bool f_press_on(GameObject g){
+		if(!f_screen(g, out Vector3 v)) return false;
 		Input.mousePosition = new Vector3(v.x, v.y, 0);
 		Input.mouse_down[0] = true;
 		f_frames(1);
+		return true;
 	}
 
 	void f_move(float fl_dx, float fl_dy){
