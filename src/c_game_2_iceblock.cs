@@ -201,9 +201,9 @@ public class c_game_2_iceblock : MonoBehaviour {
         for(int i = 0 ; i < GameObject.Find("ice").transform.childCount ; i++){
             Transform tr_ice = GameObject.Find("ice").transform.GetChild(i);
             if(tr_ice.GetComponent<c_game_2_iceblock_each>().b_touchable)  {
-                GameObject.Find("ice").transform.GetChild(i).GetComponent<MeshRenderer>().materials[0].color = new Color(1, 1, 1, 1);
+                tr_ice.GetComponent<MeshRenderer>().materials[0].color = new Color(1, 1, 1, 1);
             }else{
-                GameObject.Find("ice").transform.GetChild(i).GetComponent<MeshRenderer>().materials[0].color = new Color(1,0.2f,0.2f,1);
+                tr_ice.GetComponent<MeshRenderer>().materials[0].color = new Color(1,0.2f,0.2f,1);
             }
         }
         g_touched = null;
